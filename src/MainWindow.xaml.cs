@@ -50,6 +50,7 @@ namespace NorleVia
             // Offsets the browser so a 1024x768 page sits centered, e.g. a 1920x1080 screen gives
             // margins of 448 left and 156 top.
             this.browser.Margin = new Thickness(Math.Abs((this.Width - 1024) / 2), Math.Abs((this.Height - 768) / 2), 0, 0);
+            this.browser.Address = new Uri(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "index.html")).AbsoluteUri;
             
             _setting = LoadSetting();
 

@@ -37,6 +37,8 @@ namespace CefSharp.Wpf
 			set { }
 		}
 
+		public string Address { get; set; }
+
 		public void RegisterJsObject(string name, object objectToBind)
 		{
 		}
