@@ -69,6 +69,8 @@ namespace NorleVia
                 Native.CloseCashier();
             };
 
+            DataContext.Browser = browser;
+
             // The page reaches this object as "ctx" and supplies the username and token used for
             // each charge.
             _context = new Context(browser, DataContext);
