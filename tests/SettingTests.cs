@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using NorleVia.Model;
@@ -53,7 +52,10 @@ namespace NorleVia.Tests
 			}
 			Assert.False(File.Exists("setting.txt"));
 		}
+	}
 
+	public class BindingTests
+	{
 		[Fact]
 		public void BrowserNotifiesOnceAndNotForAnEqualValue()
 		{
