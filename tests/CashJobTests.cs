@@ -63,6 +63,7 @@ namespace NorleVia.Tests
 		[Fact]
 		public void UnknownMemberCannotLogInNorStartATransaction()
 		{
+			Assert.True(Login("member"));
 			Assert.False(Login("stranger"));
 			Assert.False(_context.start_transaction());
 		}
@@ -110,6 +111,9 @@ namespace NorleVia.Tests
 			Assert.True(Login("member"));
 
 			Assert.Equal(new[] { "False,0" }, Charge(Token.Create("not the member's token"), 1000));
+
+			_server.Dispose();
+			Assert.Equal(new[] { "False,0" }, Charge(_context.UserToken, 1000));
 		}
 	}
 }

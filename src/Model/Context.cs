@@ -27,6 +27,7 @@ namespace NorleVia.Model
 		public void setId(string id)
 		{
 			Username = id;
+			_authed = false;
 		}
 
 		public bool auth()

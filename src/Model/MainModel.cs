@@ -84,8 +84,7 @@ namespace NorleVia.Model
                 if( jsonResponse.status == "success" )
                 {
                     // The balance goes through a string before parsing, so numeric or string JSON
-                    // both work. A negative or non-numeric value throws, lands in the catch, and
-                    // onResponse is then never invoked.
+                    // both work. A negative or non-numeric value throws and lands in the catch.
                     onResponse.Invoke( true, UInt32.Parse( Convert.ToString( jsonResponse.response.balance ) ) );
                 }
                 else
@@ -95,6 +94,7 @@ namespace NorleVia.Model
             }
             catch( Exception )
             {
+                onResponse.Invoke( false, 0 );
             }
         }
     }
