@@ -19,8 +19,7 @@ namespace NorleVia.Util
 			// 64-character lowercase hex strings.
 			byte[] hash = new SHA256Managed().ComputeHash(System.Text.Encoding.UTF8.GetBytes(_token + salt));
 			string updatedToken = "";
-			byte[] array = hash;
-			foreach (byte b in array)
+			foreach (byte b in hash)
 			{
 				updatedToken += b.ToString("x2");
 			}
